@@ -1,0 +1,109 @@
+using Nop.Core;
+using Nop.Core.Domain.Customers;
+using Nop.Core.Plugins;
+using Nop.Services.Configuration;
+using Nop.Services.Discounts;
+using Nop.Services.Localization;
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
+{
+
+    /// <summary>
+    /// Represents a discount requirement plugin that allows 
+    /// the discount only for customers with listed emails
+    /// </summary>
+    public class CustomerEmailDiscountRequirenment : BasePlugin, IDiscountRequirementRule
+    {
+        #region Fields
+        private readonly UrlHelper _urlHelper;
+        private readonly ISettingService _settingService;
+        private readonly IWorkContext _workContext;
+
+        #endregion
+
+
+        #region Ctor
+
+        /// <summary>
+        /// Builds a UrlHelper from the current request, so the plugin must be created while an HTTP
+        /// request is in progress.
+        /// </summary>
+        public CustomerEmailDiscountRequirenment(ISettingService settingService, IWorkContext workContext)
+        {
+            this._settingService = settingService;
+            this._workContext = workContext;
+
+            _urlHelper = new UrlHelper(HttpContext.Current.Request.RequestContext);
+        }
+
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Check discount requirement
+        /// </summary>
+        /// <param name="request">Object that contains all information required to check the requirement (Current customer, discount, etc)</param>
+        /// <returns>true - requirement is met; otherwise, false</returns>
+        public DiscountRequirementValidationResult CheckRequirement(DiscountRequirementValidationRequest request)
+        {
+            var result = new DiscountRequirementValidationResult();
+            result.IsValid = true;
+            // The setting key is built from the requirement id, so each requirement keeps its own
+            // list.
+            var restictedCustomerEmails = _settingService.GetSettingByKey<string>(string.Format(StringHelper.CustomerEmailsSettingKey, request.DiscountRequirementId), string.Empty, 0, false);
+            // An empty or missing list leaves the discount unrestricted rather than blocking
+            // everyone.
+            if (string.IsNullOrEmpty(restictedCustomerEmails))
+                return result;
+
+
+            var allowedEmails = restictedCustomerEmails.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(x => x.Trim());
+
+
+            // The current customer from the work context is checked, not a customer carried on the
+            // request.
+            var customer = _workContext.CurrentCustomer;
+            var customerEmail = customer.Email;
+            if (string.IsNullOrEmpty(customerEmail) || !allowedEmails.Contains(customerEmail))
+            {
+                result = new DiscountRequirementValidationResult();
+                result.IsValid = false;
+                return result;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Get URL for rule configuration
+        /// </summary>
+        /// <param name="discountId">Discount identifier</param>
+        /// <param name="discountRequirementId">Discount requirement identifier (if editing)</param>
+        /// <returns>URL</returns>
+        public string GetConfigurationUrl(int discountId, int? discountRequirementId)
+        {
+            //The URL to request for configuring the discount requirement rule
+            string result = _urlHelper.Action("RequirementConfig", "CustomerEmailDiscountRequirement",
+                new { discountId = discountId, discountRequirementId = discountRequirementId });
+            return result;
+        }
+
+        /// <summary>
+        /// Install the plugin
+        /// </summary>
+        public override void Install()
+        {
+            //locales
+            this.AddOrUpdatePluginLocaleResource("DradaVia.CustomerEmailDiscountRequirement.Configuration.GeneralInfoText", "Discount is allowed only for customers from this email list (coma separated)");
+            this.AddOrUpdatePluginLocaleResource("DradaVia.CustomerEmailDiscountRequirement.Configuration.CustomerEmails", "Emails");
+            this.AddOrUpdatePluginLocaleResource("DradaVia.CustomerEmailDiscountRequirement.Configuration.CustomerEmails.Hint", "Emails");
+            base.Install();
+        }
+
+        #endregion
+    }
+}
