@@ -1,0 +1,1 @@
+<%@ Application Inherits="Nop.Web.MvcApplication" %>
