@@ -84,13 +84,14 @@ public class RequirementTests
     [Theory]
     [InlineData("a@x.com, b@x.com", "b@x.com", true)] // entries are trimmed
     [InlineData("a@x.com, b@x.com", "c@x.com", false)]
+    [InlineData("a@x.com", "A@X.com", true)] // letter case is ignored
     [InlineData(null, "c@x.com", true)] // an empty list restricts no one
     [InlineData("a@x.com", null, false)] // a customer with no email
     public void CheckRequirementLetsOnlyListedEmailsThrough(string emails, string email, bool valid)
     {
         var id = Save(1, 0, emails);
-        _workContext.CurrentCustomer.Email = email;
-        Assert.Equal(valid, _rule.CheckRequirement(new DiscountRequirementValidationRequest { DiscountRequirementId = id }).IsValid);
+        var request = new DiscountRequirementValidationRequest { DiscountRequirementId = id, Customer = new Customer { Email = email } };
+        Assert.Equal(valid, _rule.CheckRequirement(request).IsValid);
     }
 
     [Fact]

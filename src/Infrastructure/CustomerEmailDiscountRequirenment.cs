@@ -65,11 +65,10 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
                 .Select(x => x.Trim());
 
 
-            // The current customer from the work context is checked, not a customer carried on the
-            // request.
-            var customer = _workContext.CurrentCustomer;
+            // The customer carried on the request is checked, who may not be the current web user.
+            var customer = request.Customer;
             var customerEmail = customer.Email;
-            if (string.IsNullOrEmpty(customerEmail) || !allowedEmails.Contains(customerEmail))
+            if (string.IsNullOrEmpty(customerEmail) || !allowedEmails.Contains(customerEmail, StringComparer.OrdinalIgnoreCase))
             {
                 result = new DiscountRequirementValidationResult();
                 result.IsValid = false;

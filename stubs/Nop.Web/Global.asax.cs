@@ -46,10 +46,11 @@ namespace Nop.Web
 
         public ActionResult Check(int discountId, string email)
         {
-            var rule = MvcApplication.Rule(new Customer { Email = email });
+            var customer = new Customer { Email = email };
+            var rule = MvcApplication.Rule(customer);
             var applies = MvcApplication.Discounts.GetDiscountById(discountId).DiscountRequirements
                 .Where(r => r.DiscountRequirementRuleSystemName == StringHelper.PluginSystemName)
-                .All(r => rule.CheckRequirement(new DiscountRequirementValidationRequest { DiscountRequirementId = r.Id }).IsValid);
+                .All(r => rule.CheckRequirement(new DiscountRequirementValidationRequest { DiscountRequirementId = r.Id, Customer = customer }).IsValid);
             return Content(applies ? "The discount applies" : "The discount does not apply");
         }
     }

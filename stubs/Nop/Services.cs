@@ -1,6 +1,7 @@
 // Stand-in for the host platform's services, kept in memory: only the members the plug-in uses.
 using System.Collections.Generic;
 using System.Linq;
+using Nop.Core.Domain.Customers;
 using Nop.Core.Domain.Discounts;
 using Nop.Core.Plugins;
 
@@ -58,6 +59,7 @@ namespace Nop.Services.Discounts
     public class DiscountRequirementValidationRequest
     {
         public int DiscountRequirementId { get; set; }
+        public Customer Customer { get; set; }
     }
 
     public class DiscountRequirementValidationResult
