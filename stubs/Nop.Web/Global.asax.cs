@@ -23,10 +23,10 @@ namespace Nop.Web
         private static readonly PermissionService Permissions = new PermissionService(StandardPermissionProvider.ManageDiscounts);
 
         /// <summary>
-        /// Creates the plug-in for the current request, with the given customer signed in
+        /// Creates the plug-in for the current request, with the admin signed in
         /// </summary>
-        public static CustomerEmailDiscountRequirenment Rule(Customer customer) =>
-            new CustomerEmailDiscountRequirenment(Settings, new WorkContext { CurrentCustomer = customer });
+        public static CustomerEmailDiscountRequirenment Rule() =>
+            new CustomerEmailDiscountRequirenment(Settings, new WorkContext { CurrentCustomer = new Customer() });
 
         protected void Application_Start()
         {
@@ -35,19 +35,19 @@ namespace Nop.Web
             RouteTable.Routes.MapRoute("Default", "{controller}/{action}").DataTokens["area"] = "admin";
             DependencyResolver.SetResolver(type => type == typeof(CustomerEmailDiscountRequirementController)
                 ? new CustomerEmailDiscountRequirementController(Permissions, Discounts, Settings) : null, type => new object[0]);
-            Rule(null).Install();
+            Rule().Install();
         }
     }
 
     public class DiscountController : Controller
     {
         public ActionResult Requirement(int discountId, int? discountRequirementId) =>
-            Redirect(MvcApplication.Rule(null).GetConfigurationUrl(discountId, discountRequirementId));
+            Redirect(MvcApplication.Rule().GetConfigurationUrl(discountId, discountRequirementId));
 
         public ActionResult Check(int discountId, string email)
         {
             var customer = new Customer { Email = email };
-            var rule = MvcApplication.Rule(customer);
+            var rule = MvcApplication.Rule();
             var applies = MvcApplication.Discounts.GetDiscountById(discountId).DiscountRequirements
                 .Where(r => r.DiscountRequirementRuleSystemName == StringHelper.PluginSystemName)
                 .All(r => rule.CheckRequirement(new DiscountRequirementValidationRequest { DiscountRequirementId = r.Id, Customer = customer }).IsValid);
