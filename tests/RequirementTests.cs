@@ -26,7 +26,7 @@ public class RequirementTests
     private readonly SettingService _settings = new SettingService();
     private readonly DiscountService _discounts = new DiscountService(new Discount { Id = 1 }, new Discount { Id = 2 });
     private readonly WorkContext _workContext = new WorkContext { CurrentCustomer = new Customer() };
-    private readonly CustomerEmailDiscountRequirenment _rule;
+    private readonly CustomerEmailDiscountRequirement _rule;
     private readonly CustomerEmailDiscountRequirementController _controller;
 
     public RequirementTests()
@@ -34,7 +34,7 @@ public class RequirementTests
         HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(null));
         // The host's discount page is in the admin area
         HttpContext.Current.Request.RequestContext.RouteData.DataTokens["area"] = "admin";
-        _rule = new CustomerEmailDiscountRequirenment(_settings, _workContext);
+        _rule = new CustomerEmailDiscountRequirement(_settings, _workContext);
         _controller = new CustomerEmailDiscountRequirementController(new PermissionService(StandardPermissionProvider.ManageDiscounts), _discounts, _settings);
     }
 

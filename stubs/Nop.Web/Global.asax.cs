@@ -25,8 +25,8 @@ namespace Nop.Web
         /// <summary>
         /// Creates the plug-in for the current request, with the admin signed in
         /// </summary>
-        public static CustomerEmailDiscountRequirenment Rule() =>
-            new CustomerEmailDiscountRequirenment(Settings, new WorkContext { CurrentCustomer = new Customer() });
+        public static CustomerEmailDiscountRequirement Rule() =>
+            new CustomerEmailDiscountRequirement(Settings, new WorkContext { CurrentCustomer = new Customer() });
 
         protected void Application_Start()
         {

@@ -16,7 +16,7 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
     /// Represents a discount requirement plugin that allows 
     /// the discount only for customers with listed emails
     /// </summary>
-    public class CustomerEmailDiscountRequirenment : BasePlugin, IDiscountRequirementRule
+    public class CustomerEmailDiscountRequirement : BasePlugin, IDiscountRequirementRule
     {
         #region Fields
         private readonly UrlHelper _urlHelper;
@@ -32,7 +32,7 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
         /// Builds a UrlHelper from the current request, so the plugin must be created while an HTTP
         /// request is in progress.
         /// </summary>
-        public CustomerEmailDiscountRequirenment(ISettingService settingService, IWorkContext workContext)
+        public CustomerEmailDiscountRequirement(ISettingService settingService, IWorkContext workContext)
         {
             this._settingService = settingService;
             this._workContext = workContext;
