@@ -54,14 +54,14 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
             result.IsValid = true;
             // The setting key is built from the requirement id, so each requirement keeps its own
             // list.
-            var restictedCustomerEmails = _settingService.GetSettingByKey<string>(string.Format(StringHelper.CustomerEmailsSettingKey, request.DiscountRequirementId), string.Empty, 0, false);
+            var restrictedCustomerEmails = _settingService.GetSettingByKey<string>(string.Format(StringHelper.CustomerEmailsSettingKey, request.DiscountRequirementId), string.Empty, 0, false);
             // An empty or missing list leaves the discount unrestricted rather than blocking
             // everyone.
-            if (string.IsNullOrEmpty(restictedCustomerEmails))
+            if (string.IsNullOrEmpty(restrictedCustomerEmails))
                 return result;
 
 
-            var allowedEmails = restictedCustomerEmails.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+            var allowedEmails = restrictedCustomerEmails.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(x => x.Trim());
 
 
