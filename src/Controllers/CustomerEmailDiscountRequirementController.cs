@@ -57,10 +57,9 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Controllers
             if (discount == null)
                 throw new ArgumentException("Discount could not be loaded");
 
-            DiscountRequirement discountRequirement = null;
             // Looks the requirement up only among this discount's requirements, so an id from
             // another discount is treated as new.
-            discountRequirement = discount.DiscountRequirements
+            DiscountRequirement discountRequirement = discount.DiscountRequirements
                 .FirstOrDefault(dr => dr.Id == model.RequirementId);
 
             //new requirement

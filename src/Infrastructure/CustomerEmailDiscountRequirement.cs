@@ -66,8 +66,7 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
 
 
             // The customer carried on the request is checked, who may not be the current web user.
-            var customer = request.Customer;
-            var customerEmail = customer.Email;
+            var customerEmail = request.Customer.Email;
             if (string.IsNullOrEmpty(customerEmail) || !allowedEmails.Contains(customerEmail, StringComparer.OrdinalIgnoreCase))
             {
                 result = new DiscountRequirementValidationResult();
@@ -86,9 +85,8 @@ namespace DradaVia.Nop.Plugins.CustomerEmailDiscountRequirement.Infrastructure
         public string GetConfigurationUrl(int discountId, int? discountRequirementId)
         {
             //The URL to request for configuring the discount requirement rule
-            string result = _urlHelper.Action("RequirementConfig", "CustomerEmailDiscountRequirement",
+            return _urlHelper.Action("RequirementConfig", "CustomerEmailDiscountRequirement",
                 new { discountId = discountId, discountRequirementId = discountRequirementId });
-            return result;
         }
 
         /// <summary>
